@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace belrovex
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace belrovex.models
+{
+    /// <summary>
+    /// Has no members, so it holds no state.
+    /// </summary>
+    class _webapi
+    {
+    }
+}
