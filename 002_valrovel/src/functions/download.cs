@@ -1195,7 +1195,7 @@ namespace valrovel.functions
                 string sLont = globalsettings.Longitude;
 
                 // Latitude and longitude are inserted as stored, without URL encoding.
-                string sWebUrl = "https://wxservice.example/wxapi/api/currentweather?prodkey=" + globalsettings._SerialKey + "&lat=" + sLat + "&lont=" + sLont;
+                string sWebUrl = globalsettings.WxServiceUrl + "/wxapi/api/currentweather?prodkey=" + globalsettings._SerialKey + "&lat=" + sLat + "&lont=" + sLont;
 
                 string results = await client.GetStringAsync(sWebUrl);
                 if (results != null)
@@ -1224,7 +1224,7 @@ namespace valrovel.functions
             {
                 // The preset name is added to the query without encoding, so characters such as
                 // "&" or spaces change the request.
-                string sWebUrl = "https://wxservice.example/wxapi/api/currentweather?prodkey=" + globalsettings._SerialKey + "&presetname=" + _PresetName + "&presetstep=" + _Counter.ToString();
+                string sWebUrl = globalsettings.WxServiceUrl + "/wxapi/api/currentweather?prodkey=" + globalsettings._SerialKey + "&presetname=" + _PresetName + "&presetstep=" + _Counter.ToString();
                 
                 string results = await client.GetStringAsync(sWebUrl);
                 if (results != null)
