@@ -385,6 +385,16 @@ namespace belrovex
                     boxRes.Width = 1152;
                 }
 
+                // On the first start the databases are created before the panels and the
+                // settings read them.
+                string sFolder = new folder().GetFolder();
+                if (!System.IO.File.Exists(sFolder + "\\norviro.db") || !System.IO.File.Exists(sFolder + "\\rexwxforce.db"))
+                {
+                    myDB = new database();
+                    myDB.CreateInitialDataBase();
+                    myDB.LoadAirports();
+                }
+
                 // Old child controls are removed before new ones are added, so each canvas holds a
                 // single instance of its panel.
                 ResetAlerts();

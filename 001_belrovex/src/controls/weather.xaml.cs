@@ -984,7 +984,7 @@ namespace belrovex.controls
             {
                 // The query carries the product key from globalsettings and the ICAO code exactly
                 // as passed in.
-                string sWebUrl = "http://wxservice.example/wxforceapi/api/currentweather?prodkey=" + globalsettings.SerialKey + "&icao=" + _Icao;
+                string sWebUrl = globalsettings.WxServiceUrl + "/wxforceapi/api/currentweather?prodkey=" + globalsettings.SerialKey + "&icao=" + _Icao;
                 var results = await client.GetStringAsync(sWebUrl);
                 if (results != null)
                 {

@@ -36,7 +36,7 @@ namespace belrovex.functions
                 strErr += Environment.NewLine;
                 strErr += Environment.NewLine;
 
-                strErr += "BUILD NO:\t " + globalsettings.AppVersion;
+                strErr += "BUILD NO:\t " + globalsettings.BuildNumber;
                 strErr += Environment.NewLine;
                 strErr += Environment.NewLine;
 

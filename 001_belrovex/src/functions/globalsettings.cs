@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Data;
 
 namespace belrovex.functions
@@ -15,6 +16,19 @@ namespace belrovex.functions
         public const string BuildNumber = "6.0.2022.1115";
 
         public const string Product64 = "27";
+
+        /// <summary>
+        /// Base addresses of the web services, read from the program's App.config (appSettings
+        /// keys ApiUrl and WxServiceUrl, the latter the same key the weather engine reads).
+        /// </summary>
+        public static string ApiUrl
+        {
+            get { return ConfigurationManager.AppSettings["ApiUrl"] ?? "https://api.example"; }
+        }
+        public static string WxServiceUrl
+        {
+            get { return ConfigurationManager.AppSettings["WxServiceUrl"] ?? "http://wxservice.example"; }
+        }
         public static string BetaCode { get; set; }
         public static bool ReqBetaCode { get; set; }
         public static string UpdateBuildNumber { get; set; }

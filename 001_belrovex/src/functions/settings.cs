@@ -237,7 +237,7 @@ namespace belrovex.functions
             {
                 // The key is escaped so characters such as '&' or spaces cannot break the query
                 // string; a null key is sent as an empty value.
-                string sWebUrl = "https://api.example/norviroapi/api/weatherpresets?prodkey=" + Uri.EscapeDataString(globalsettings.SerialKey ?? string.Empty);
+                string sWebUrl = globalsettings.ApiUrl + "/norviroapi/api/weatherpresets?prodkey=" + Uri.EscapeDataString(globalsettings.SerialKey ?? string.Empty);
                 string results = await client.GetStringAsync(sWebUrl);
                 if (results != null)
                 {

@@ -54,7 +54,7 @@ namespace belrovex.functions
                         }
 
                         // Validate if there is an updated version published
-                        if (globalsettings.AppVersion != globalsettings.UpdateBuildNumber)
+                        if (globalsettings.BuildNumber != globalsettings.UpdateBuildNumber)
                         {
                             bValid = true;
                         }
@@ -89,7 +89,7 @@ namespace belrovex.functions
             {
                 // The current build is sent with the request alongside the fixed product id in the
                 // query.
-                string sWebUrl = "https://api.example/rexwebapi/api/productupdate?prodid=27&buildnum=" + globalsettings.AppVersion;
+                string sWebUrl = globalsettings.ApiUrl + "/rexwebapi/api/productupdate?prodid=27&buildnum=" + globalsettings.BuildNumber;
                 string results = await client.GetStringAsync(sWebUrl);
                 if (results != null)
                 {
