@@ -834,12 +834,7 @@ namespace belrovex.controls
                             {
                                 lblActTemp.Text = e.Temp + " °C";
                                 lblActDew.Text = e.Dew + " °C";
-                                // The millibar figure shown here is the stored value plus one; the
-                                // inch branch below converts the stored value without it.
-                                // Convert.ToInt32 throws on a value that is not a whole number,
-                                // such as "1013.2". The outer catch then leaves every label after
-                                // this one as ResetFields cleared it.
-                                lblActPress.Text = Convert.ToString(Convert.ToInt32(e.Pressure)+1) + " mb";
+                                lblActPress.Text = e.Pressure + " mb";
                             }
                             else
                             {
@@ -864,9 +859,7 @@ namespace belrovex.controls
                                 double dPress;
                                 if (double.TryParse(e.Pressure, out dPress) == true)
                                 {
-                                    // Same millibar-to-inch conversion as in GetWeatherByIcao. It
-                                    // uses the stored pressure without the plus one applied in the
-                                    // Celsius branch.
+                                    // Same millibar-to-inch conversion as in GetWeatherByIcao.
                                     double dP = Math.Round(Convert.ToDouble(e.Pressure) * 0.029529988, 2);
                                     lblActPress.Text = ConvertPressure(dP.ToString()) + " in";
                                 }
