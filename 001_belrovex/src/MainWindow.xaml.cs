@@ -597,6 +597,7 @@ namespace belrovex
                     tmrWx.Enabled = false;
                 }
                 globalsettings.WeatherEngineOn = false;
+                globalsettings.WeatherEngineStatus = "On Standby";
 
                 // myWx exists here only if CtlWxStartup_GoOK ran, because that is where it is
                 // created.

@@ -38,7 +38,7 @@ namespace tests.belrovex
         }
 
         [Fact]
-        public void DatabasesAreCreatedAndAirportsLoaded()
+        public async Task DatabasesAreCreatedAndAirportsLoaded()
         {
             Assert.True(Record<_settings>("norviro.db", "settings").EnableLiveweather);
             Assert.NotNull(Record<_security>("rexwxforce.db", "security"));
@@ -49,8 +49,16 @@ namespace tests.belrovex
             using (var db = new LiteDatabase(sFolder + "/rexwxforce.db"))
             {
                 var colAirports = db.GetCollection<_airports>("airports");
-                Assert.Equal(20, colAirports.Count());
+                Assert.Equal(6, colAirports.Count());
                 Assert.Equal("Miami International", colAirports.FindOne(x => x.Icao == "KMIA").Airport);
+                // Every airport that search and add-favourite offer has weather on the service
+                foreach (_airports airport in colAirports.FindAll().ToList())
+                {
+                    globalsettings.Icao = airport.Icao;
+                    globalsettings.Airport = null;
+                    await new download().GetLiveWeather();
+                    Assert.Equal(airport.Airport, globalsettings.Airport);
+                }
             }
         }
 
@@ -65,14 +73,17 @@ namespace tests.belrovex
             globalsettings.WeatherUpdate = 30;
             globalsettings.EnableCelcius = true;
             globalsettings.EnableExports = true;
+            globalsettings.WeatherPreset = "TSTORM";
             settings.SetSettings();
             globalsettings.WeatherUpdate = 0;
             globalsettings.EnableCelcius = false;
             globalsettings.EnableExports = false;
+            globalsettings.WeatherPreset = null;
             settings.GetSettings();
             Assert.Equal(30, globalsettings.WeatherUpdate);
             Assert.True(globalsettings.EnableCelcius);
             Assert.True(globalsettings.EnableExports);
+            Assert.Equal("TSTORM", globalsettings.WeatherPreset);
 
             globalsettings.EnableLiveWeather = false;
             settings.SetWeatherInjectionMode();
@@ -179,7 +190,9 @@ namespace tests.belrovex
             }
             string sList = "http://127.0.0.1:5180/wxforceapi/api/favoriteairports?prodkey=TEST-KEY&userid=" + globalsettings.ServerUserID;
 
-            globalsettings.Icao = "KLAS";
+            // The weather timer writes Icao meanwhile; the airport to delete is kept apart
+            globalsettings.DeleteIcao = "KLAS";
+            globalsettings.Icao = "KSEA";
             Assert.True(await new airports().SetDeleteFavoriteAirport());
             Assert.Equal(new[] { "KSEA" }, JsonConvert.DeserializeObject<_favoriteairportapi[]>(await client.GetStringAsync(sList)).Select(x => x.icao));
             using (var db = new LiteDatabase(sFolder + "/rexwxforce.db"))

@@ -162,7 +162,7 @@ namespace belrovex.controls
 
         private void btnDelete_Click(object sender, RoutedEventArgs e)
         {
-            globalsettings.Icao = ((Button)sender).Tag.ToString();
+            globalsettings.DeleteIcao = ((Button)sender).Tag.ToString();
             GoDelete?.Invoke(this, EventArgs.Empty);
         }
 

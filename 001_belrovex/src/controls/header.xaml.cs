@@ -40,7 +40,7 @@ namespace belrovex.controls
 
             try
             {
-                lblStatus.Content = (globalsettings.WeatherEngineStatus ?? "").ToUpper();
+                lblStatus.Content = globalsettings.WeatherEngineOn ? (globalsettings.WeatherEngineStatus ?? "").ToUpper() : "ON STANDBY";
                 lblMode.Content = globalsettings.EnableLiveWeather ? "LIVE WEATHER" : "DYNAMIC WEATHER PRESET";
             }
             catch (Exception Ex)

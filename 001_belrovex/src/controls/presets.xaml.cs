@@ -17,6 +17,7 @@ namespace belrovex.controls
     {
         errorhandling myErr;
         folder myFolder;
+        belrovex.functions.settings mySet;
 
         public presets()
         {
@@ -50,6 +51,9 @@ namespace belrovex.controls
             if (preset != null)
             {
                 globalsettings.WeatherPreset = preset.PresetCode;
+                // Saved at once, so the chosen preset is the one loaded at the next start
+                mySet = new belrovex.functions.settings();
+                mySet.SetSettings();
                 lblPresetDesc.Text = preset.PresetDesc;
                 lblFlightCond.Text = "FLIGHT CONDITIONS: " + preset.FlightCond;
             }

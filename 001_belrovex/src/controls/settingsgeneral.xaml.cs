@@ -7,8 +7,9 @@ using belrovex.functions;
 namespace belrovex.controls
 {
     /// <summary>
-    /// Shows every setting that settings.GetSettings and SetSettings carry; a change is saved at
-    /// once through SetSettings.
+    /// Shows the settings that settings.GetSettings and SetSettings carry, but for the weather
+    /// preset (chosen on the presets page) and the first-start flag; a change is saved at once
+    /// through SetSettings.
     /// </summary>
     public partial class settingsgeneral : System.Windows.Controls.UserControl
     {
@@ -42,7 +43,6 @@ namespace belrovex.controls
                 chkCelcius.IsChecked = globalsettings.EnableCelcius;
                 chkLog.IsChecked = globalsettings.EnableLog;
                 chkSounds.IsChecked = globalsettings.EnableSounds;
-                chkInitialStartup.IsChecked = globalsettings.InitialStartup;
                 chkAerosol.IsChecked = globalsettings.EnableAerosol;
                 chkExports.IsChecked = globalsettings.EnableExports;
                 chkFPSClouds.IsChecked = globalsettings.EnableFPSClouds;
@@ -74,6 +74,15 @@ namespace belrovex.controls
             }
             try
             {
+                // Live weather and presets exclude each other, as SetWeatherInjectionMode keeps them
+                if (sender == chkLiveWeather)
+                {
+                    chkWeatherPreset.IsChecked = chkLiveWeather.IsChecked != true;
+                }
+                if (sender == chkWeatherPreset)
+                {
+                    chkLiveWeather.IsChecked = chkWeatherPreset.IsChecked != true;
+                }
                 globalsettings.EnableLiveWeather = chkLiveWeather.IsChecked == true;
                 globalsettings.EnableWeatherPreset = chkWeatherPreset.IsChecked == true;
                 globalsettings.EnableImmediateWeatherLoad = chkImmediateWeatherLoad.IsChecked == true;
@@ -82,7 +91,6 @@ namespace belrovex.controls
                 globalsettings.EnableCelcius = chkCelcius.IsChecked == true;
                 globalsettings.EnableLog = chkLog.IsChecked == true;
                 globalsettings.EnableSounds = chkSounds.IsChecked == true;
-                globalsettings.InitialStartup = chkInitialStartup.IsChecked == true;
                 globalsettings.EnableAerosol = chkAerosol.IsChecked == true;
                 globalsettings.EnableExports = chkExports.IsChecked == true;
                 globalsettings.EnableFPSClouds = chkFPSClouds.IsChecked == true;

@@ -18,20 +18,20 @@ namespace belrovex.functions
         folder myFolder;
         errorhandling myErr;
 
-        // Delete the favourite airport that globalsettings.Icao names
+        // Delete the favourite airport that globalsettings.DeleteIcao names
         public async Task<bool> SetDeleteFavoriteAirport()
         {
             Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
             bool bValid = false;
             try
             {
-                string sWebUrl = globalsettings.WxServiceUrl + "/wxforceapi/api/deletefavoriteairport?prodkey=" + Uri.EscapeDataString(globalsettings.SerialKey ?? string.Empty) + "&userid=" + Uri.EscapeDataString(globalsettings.ServerUserID ?? string.Empty) + "&icao=" + Uri.EscapeDataString(globalsettings.Icao ?? string.Empty);
+                string sWebUrl = globalsettings.WxServiceUrl + "/wxforceapi/api/deletefavoriteairport?prodkey=" + Uri.EscapeDataString(globalsettings.SerialKey ?? string.Empty) + "&userid=" + Uri.EscapeDataString(globalsettings.ServerUserID ?? string.Empty) + "&icao=" + Uri.EscapeDataString(globalsettings.DeleteIcao ?? string.Empty);
                 bValid = JsonConvert.DeserializeObject<_uservalidapi>(await client.GetStringAsync(sWebUrl)).valid;
 
                 using (var db = new LiteDatabase(GetFolder() + "\\rexwxforce.db"))
                 {
                     var colfavairports = db.GetCollection<_favairports>("favairports");
-                    colfavairports.DeleteMany(x => x.Icao == globalsettings.Icao);
+                    colfavairports.DeleteMany(x => x.Icao == globalsettings.DeleteIcao);
                 }
             }
             catch (Exception ex)

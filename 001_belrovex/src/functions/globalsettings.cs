@@ -83,6 +83,11 @@ namespace belrovex.functions
         public static DataSet WeatherData { get; set; }
 
         public static string Icao { get; set; }
+        /// <summary>
+        /// The favourite airport whose delete waits for confirmation; only its DELETE button
+        /// sets it, so the weather timer's writes to Icao cannot change which one goes.
+        /// </summary>
+        public static string DeleteIcao { get; set; }
         public static string Latitude { get; set; }
         public static string Longitude { get; set; }
         public static string Airport { get; set; }

@@ -63,6 +63,7 @@ namespace belrovex.functions
                     globalsettings.EnableAerosol = set.EnableAerosol;
                     globalsettings.EnableExports = set.EnableExports;
                     globalsettings.EnableFPSClouds = set.EnableFPSClouds;
+                    globalsettings.WeatherPreset = set.WeatherPreset;
                 }
             }
             catch (Exception ex)
@@ -103,6 +104,7 @@ namespace belrovex.functions
                     set.EnableExports = globalsettings.EnableExports;
                     set.EnableAerosol = globalsettings.EnableAerosol;
                     set.EnableFPSClouds = globalsettings.EnableFPSClouds;
+                    set.WeatherPreset = globalsettings.WeatherPreset;
                     // Update replaces the whole stored document with this object, so every field
                     // must be set above before this call.
                     colSet.Update(set);
