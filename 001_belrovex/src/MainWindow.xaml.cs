@@ -1640,8 +1640,8 @@ namespace belrovex
         }
 
         /// <summary>
-        /// The alert and tooltip canvases are left out so the dialog or tooltip stays sharp over
-        /// the blurred panels.
+        /// The alert and tooltip canvases are left out so the dialog or tooltip stays sharp and
+        /// usable over the blurred panels, which BlurBackgroundOn also disables.
         /// </summary>
         private void SetBlurOn()
         {

@@ -74,12 +74,19 @@ namespace belrovex.controls
             }
             try
             {
+                // While the engine runs the mode stays as it is, as the nav bar keeps it; the two
+                // boxes are put back and the other settings are still saved
+                if (globalsettings.WeatherEngineOn)
+                {
+                    chkLiveWeather.IsChecked = globalsettings.EnableLiveWeather;
+                    chkWeatherPreset.IsChecked = globalsettings.EnableWeatherPreset;
+                }
                 // Live weather and presets exclude each other, as SetWeatherInjectionMode keeps them
-                if (sender == chkLiveWeather)
+                else if (sender == chkLiveWeather)
                 {
                     chkWeatherPreset.IsChecked = chkLiveWeather.IsChecked != true;
                 }
-                if (sender == chkWeatherPreset)
+                else if (sender == chkWeatherPreset)
                 {
                     chkLiveWeather.IsChecked = chkWeatherPreset.IsChecked != true;
                 }

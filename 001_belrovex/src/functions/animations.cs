@@ -94,6 +94,8 @@ namespace belrovex.functions
             // Radius is in device-independent pixels; a larger value gives a stronger blur.
             objBlur.Radius = 7;
             objCanvas.Effect = objBlur;
+            // A disabled canvas takes neither clicks nor keyboard focus, so nothing beneath a dialog can be reached
+            objCanvas.IsEnabled = false;
         }
 
         // Blur background off
@@ -102,6 +104,7 @@ namespace belrovex.functions
             Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
             Brush theBackground = objCanvas.Background;
             objCanvas.Effect = null;
+            objCanvas.IsEnabled = true;
             // Besides removing the blur, this also removes the canvas background, so it shows
             // through until a background is set again.
             objCanvas.Background = null;
