@@ -239,7 +239,7 @@ namespace valrovel.functions
                         globalsettings.WindSpd = m.WndSpd;
                         globalsettings.WindGust = m.WndGust;
                     }
-                    else if (intAlt >= 1000 && intAlt < 2500 && m.Upr925 != null)
+                    else if (intAlt >= 1000 && intAlt < 2500 && m.Upr1000 != null)
                     {
                         ConvertWindsTempsAloft(m.Upr1000);
                     }
@@ -382,7 +382,7 @@ namespace valrovel.functions
                         globalsettings.WindSpd = m.WndSpd;
                         globalsettings.WindGust = m.WndGust;
                     }
-                    else if (intAlt >= 1000 && intAlt < 2500 && m.Upr925 != null)
+                    else if (intAlt >= 1000 && intAlt < 2500 && m.Upr1000 != null)
                     {
                         ConvertWindsTempsAloft(m.Upr1000);
                     }
@@ -1025,6 +1025,15 @@ namespace valrovel.functions
                     globalsettings.Cld1 = sCld1;
                     globalsettings.CldCov2 = "0";
                     globalsettings.Cld2 = "0";
+                }
+                else if (iCld0 < 10000 && iCld1 >= 19000)
+                {
+                    globalsettings.CldCov0 = sCldCov0;
+                    globalsettings.Cld0 = sCld0;
+                    globalsettings.CldCov1 = "0";
+                    globalsettings.Cld1 = "0";
+                    globalsettings.CldCov2 = sCldCov1;
+                    globalsettings.Cld2 = sCld1;
                 }
                 else if (iCld0 >= 10000 && iCld0 < 19000 && (iCld1 >= 10000 && iCld1 < 19000))
                 {
