@@ -68,8 +68,12 @@ namespace belrovex
             System.Diagnostics.Process proc = System.Diagnostics.Process.GetCurrentProcess();
             // GetProcessesByName counts this process too, so a count above one means another copy
             // with the same process name is already running on this machine, and this window
-            // closes.
-            if (System.Diagnostics.Process.GetProcessesByName(proc.ProcessName, proc.MachineName).Length > 1) Close();
+            // closes without building anything more.
+            if (System.Diagnostics.Process.GetProcessesByName(proc.ProcessName, proc.MachineName).Length > 1)
+            {
+                Close();
+                return;
+            }
 
             // The Personal special folder is the user's Documents folder; it is used as the
             // TELRETIA base folder.
@@ -944,7 +948,7 @@ namespace belrovex
 
         /// <summary>
         /// When the engine reports completion, its data is copied field by field into this app's
-        /// own models. Live and preset data go to separate static lists that TmrWx_Tick reads.
+        /// own models. Live and preset data replace separate static lists that TmrWx_Tick reads.
         /// </summary>
         private async void MyWx_GoComplete(object sender, EventArgs e)
         {
@@ -953,11 +957,13 @@ namespace belrovex
             if (globalsettings.EnableLiveWeather)
             {
                 var results = myWx.LiveWeatherData;
+                // Each completion fills a new list that then replaces wxdata, so earlier stations
+                // do not pile up and a list that TmrWx_Tick is reading is never changed.
+                List<_Weather> lstWx = new List<_Weather>();
                 foreach (valrovel.models._Weather d in results)
                 {
-                    // Entries are appended to wxdata, and TmrWx_Tick takes Icao from the last
-                    // entry in the list.
-                    wxdata.Add(new _Weather { Icao = d.Icao, Airport = d.Airport, Latitude = d.Latitude, Longitude = d.Longitude,
+                    // TmrWx_Tick takes Icao from the last entry in the list.
+                    lstWx.Add(new _Weather { Icao = d.Icao, Airport = d.Airport, Latitude = d.Latitude, Longitude = d.Longitude,
                         Dist = d.Dist, MetarDate = d.MetarDate, MetarTime = d.MetarTime, Press = d.Press, Metar = d.Metar,
                         Taf = d.Taf, Notes = d.Notes, WxType = d.WxType, Rate = d.Rate, CAPE = d.CAPE, LI = d.LI,
                         Cld0 = d.Cld0, CldCov0 = d.CldCov0, Cld1 = d.Cld1, CldCov1 = d.CldCov1, Cld2 = d.Cld2, CldCov2 = d.CldCov2,
@@ -966,15 +972,16 @@ namespace belrovex
                         Upr300 = d.Upr300, Upr250 = d.Upr250, Upr200 = d.Upr200, Upr150 = d.Upr150, Upr100 = d.Upr100, Snow = d.Snow
                     });
                 }
+                wxdata = lstWx;
             }
             else
             {
                 var results = myWx.PresetWeatherData;
+                List<_PresetWeather> lstPreset = new List<_PresetWeather>();
                 foreach (valrovel.models._PresetWeather d in results)
                 {
-                    // Entries are appended to presetdata, and TmrWx_Tick takes Icao from the last
-                    // entry in the list.
-                    presetdata.Add(new _PresetWeather
+                    // TmrWx_Tick takes Icao from the last entry in the list.
+                    lstPreset.Add(new _PresetWeather
                     {
                         Icao = d.Icao, Press = d.Press, Metar = d.Metar, Wxtype = d.Wxtype, Rate = d.Rate, Cld0 = d.Cld0, Cldcov0 = d.Cldcov0, 
                         Cld1 = d.Cld1, Cldcov1 = d.Cldcov1, Cld2 = d.Cld2, Cldcov2 = d.Cldcov2, Vis = d.Vis, Temp = d.Temp, Dew = d.Dew, 
@@ -984,6 +991,7 @@ namespace belrovex
                         Presetseverity = d.Presetseverity
                     });
                 }
+                presetdata = lstPreset;
             }
         }
 
@@ -1037,6 +1045,8 @@ namespace belrovex
             Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
             try
             {
+                // The previous favourites panel is removed, so the canvas holds only one.
+                favairports.Children.Remove(ctlFavAirports);
                 ctlFavAirports = new controls.favairports();
                 ctlFavAirports.Margin = new Thickness(0, 0, 0, 0);
                 ctlFavAirports.GoAdd += CtlFavAirports_GoAdd;
@@ -1071,6 +1081,8 @@ namespace belrovex
                 mySet = new functions.settings();
                 mySet.SetWeatherInjectionMode();
 
+                // The previous main weather panel is removed, so the wx canvas holds only one.
+                wx.Children.Remove(ctlWeather);
                 ctlWeather = new controls.weather();
                 ctlWeather.Margin = new Thickness(0, 0, 0, 0);
                 _ = await ctlWeather.LoadWeatherByIcao();
@@ -1100,6 +1112,8 @@ namespace belrovex
                 mySet = new functions.settings();
                 mySet.SetWeatherInjectionMode();
 
+                // The previous main weather panel is removed, so the wx canvas holds only one.
+                wx.Children.Remove(ctlWeather);
                 ctlWeather = new controls.weather();
                 ctlWeather.Margin = new Thickness(0, 0, 0, 0);
                 _ = await ctlWeather.LoadLiveWeather();

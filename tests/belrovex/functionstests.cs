@@ -105,6 +105,21 @@ namespace tests.belrovex
                 Assert.Equal(new[] { "SNOWFALL", "TSTORM" }, presets.Select(x => x.PresetCode).OrderBy(x => x));
                 Assert.All(presets, x => Assert.Equal(1, x.Active));
             }
+
+            // An unreachable service leaves the local presets as they are
+            using (var db = new LiteDatabase(sFolder + "/norviro.db"))
+            {
+                db.GetCollection<_presets>("presets").Insert(new _presets { PresetCode = "LOCAL", Active = 1 });
+            }
+            string sConfig = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".config");
+            File.WriteAllText(sConfig, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Replace("\"ApiUrl\" value=\"http://127.0.0.1:5180\"", "\"ApiUrl\" value=\"http://127.0.0.1:9\""));
+            AppDomain offline = AppDomain.CreateDomain("offline", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = sConfig });
+            offline.DoCallBack(() => new settings().SetWeatherPresetList().Wait());
+            AppDomain.Unload(offline);
+            using (var db = new LiteDatabase(sFolder + "/norviro.db"))
+            {
+                Assert.Equal(new[] { "LOCAL", "SNOWFALL", "TSTORM" }, db.GetCollection<_presets>("presets").FindAll().Select(x => x.PresetCode).OrderBy(x => x));
+            }
         }
 
         [Fact]

@@ -143,13 +143,13 @@ namespace belrovex.controls
             return grdRow;
         }
 
-        // Same conversion as the weather panel: whole °C, or °F when Celsius is off
+        // Same conversion as the weather panel: °C, or °F rounded to the degree when Celsius is off
         private string GetTemperature(string sTemp)
         {
-            int iTemp;
-            if (!globalsettings.EnableCelcius && int.TryParse(sTemp, out iTemp) == true)
+            double dTemp;
+            if (!globalsettings.EnableCelcius && double.TryParse(sTemp, out dTemp) == true)
             {
-                return (iTemp * 9 / 5 + 32) + " °F";
+                return Math.Round(dTemp * 9 / 5 + 32) + " °F";
             }
             return sTemp + " °C";
         }

@@ -161,11 +161,12 @@ namespace belrovex.controls
         }
 
         /// <summary>
-        /// imgWxType is not reset here, so after a failed load the previous weather image stays
+        /// imgWxType is hidden here, so after a failed load no previous weather image stays
         /// visible next to empty fields.
         /// </summary>
         private void ResetFields()
         {
+            imgWxType.Visibility = Visibility.Hidden;
             txtMetar.Text = "";
             txtTaf.Text = "";
             lblDataNotes.Content = "";  // 3/19/2021
@@ -222,8 +223,7 @@ namespace belrovex.controls
 
             try
             {
-                // wxlist is the static field; GetWeatherByIcaoApi assigns it as well and may
-                // return its earlier contents.
+                // wxlist is the static field; GetWeatherByIcaoApi assigns it as well.
                 wxlist = await GetWeatherByIcaoApi(globalsettings.Icao);
                 if (wxlist != null && wxlist.Count() > 0)
                 {
@@ -261,26 +261,24 @@ namespace belrovex.controls
                         }
                         else
                         {
-                            int iTemp;
-                            // int.TryParse accepts only whole numbers. A value like "21.5", or an
-                            // empty one, falls to the else branch and is shown unconverted with
-                            // the °C unit even in Fahrenheit mode.
-                            if (int.TryParse(e.temp, out iTemp) == true)
+                            double dTemp;
+                            // double.TryParse accepts whole and decimal numbers such as "21.5".
+                            // An empty value falls to the else branch and is shown unconverted
+                            // with the °C unit.
+                            if (double.TryParse(e.temp, out dTemp) == true)
                             {
-                                // This is integer arithmetic. Multiplying before dividing keeps 9
-                                // / 5 from becoming 1, and the division truncates toward zero. 21
-                                // °C gives 189 / 5 = 37, plus 32 is 69 °F (exact 69.8); -7 °C
-                                // gives -63 / 5 = -12, plus 32 is 20 °F (exact 19.4).
-                                lblActTemp.Text = (Convert.ToInt32(e.temp) * 9 / 5 + 32) + " °F";
+                                // The result is rounded to the nearest degree: 21 °C gives 69.8,
+                                // shown as 70 °F; -7 °C gives 19.4, shown as 19 °F.
+                                lblActTemp.Text = Math.Round(Convert.ToDouble(e.temp) * 9 / 5 + 32) + " °F";
                             }
                             else
                             {
                                 lblActTemp.Text = e.temp + " °C";
                             }
-                            int iDew;
-                            if (int.TryParse(e.dew, out iDew) == true)
+                            double dDew;
+                            if (double.TryParse(e.dew, out dDew) == true)
                             {
-                                lblActDew.Text = (Convert.ToInt32(e.dew) * 9 / 5 + 32) + " °F";
+                                lblActDew.Text = Math.Round(Convert.ToDouble(e.dew) * 9 / 5 + 32) + " °F";
                             }
                             else
                             {
@@ -408,19 +406,19 @@ namespace belrovex.controls
                     }
                     else
                     {
-                        int iTemp;
-                        if (int.TryParse(e.Temp, out iTemp) == true)
+                        double dTemp;
+                        if (double.TryParse(e.Temp, out dTemp) == true)
                         {
-                            lblActTemp.Text = (Convert.ToInt32(e.Temp) * 9 / 5 + 32) + " °F";
+                            lblActTemp.Text = Math.Round(Convert.ToDouble(e.Temp) * 9 / 5 + 32) + " °F";
                         }
                         else
                         {
                             lblActTemp.Text = e.Temp + " °C";
                         }
-                        int iDew;
-                        if (int.TryParse(e.Dew, out iDew) == true)
+                        double dDew;
+                        if (double.TryParse(e.Dew, out dDew) == true)
                         {
-                            lblActDew.Text = (Convert.ToInt32(e.Dew) * 9 / 5 + 32) + " °F";
+                            lblActDew.Text = Math.Round(Convert.ToDouble(e.Dew) * 9 / 5 + 32) + " °F";
                         }
                         else
                         {
@@ -550,19 +548,19 @@ namespace belrovex.controls
                         }
                         else
                         {
-                            int iTemp;
-                            if (int.TryParse(e.Temp, out iTemp) == true)
+                            double dTemp;
+                            if (double.TryParse(e.Temp, out dTemp) == true)
                             {
-                                lblActTemp.Text = (Convert.ToInt32(e.Temp) * 9 / 5 + 32) + " °F";
+                                lblActTemp.Text = Math.Round(Convert.ToDouble(e.Temp) * 9 / 5 + 32) + " °F";
                             }
                             else
                             {
                                 lblActTemp.Text = e.Temp + " °C";
                             }
-                            int iDew;
-                            if (int.TryParse(e.Dew, out iDew) == true)
+                            double dDew;
+                            if (double.TryParse(e.Dew, out dDew) == true)
                             {
-                                lblActDew.Text = (Convert.ToInt32(e.Dew) * 9 / 5 + 32) + " °F";
+                                lblActDew.Text = Math.Round(Convert.ToDouble(e.Dew) * 9 / 5 + 32) + " °F";
                             }
                             else
                             {
@@ -695,19 +693,19 @@ namespace belrovex.controls
                         }
                         else
                         {
-                            int iTemp;
-                            if (int.TryParse(e.temp, out iTemp) == true)
+                            double dTemp;
+                            if (double.TryParse(e.temp, out dTemp) == true)
                             {
-                                lblActTemp.Text = (Convert.ToInt32(e.temp) * 9 / 5 + 32) + " °F";
+                                lblActTemp.Text = Math.Round(Convert.ToDouble(e.temp) * 9 / 5 + 32) + " °F";
                             }
                             else
                             {
                                 lblActTemp.Text = e.temp + " °C";
                             }
-                            int iDew;
-                            if (int.TryParse(e.dew, out iDew) == true)
+                            double dDew;
+                            if (double.TryParse(e.dew, out dDew) == true)
                             {
-                                lblActDew.Text = (Convert.ToInt32(e.dew) * 9 / 5 + 32) + " °F";
+                                lblActDew.Text = Math.Round(Convert.ToDouble(e.dew) * 9 / 5 + 32) + " °F";
                             }
                             else
                             {
@@ -838,19 +836,19 @@ namespace belrovex.controls
                             }
                             else
                             {
-                                int iTemp;
-                                if (int.TryParse(e.Temp, out iTemp) == true)
+                                double dTemp;
+                                if (double.TryParse(e.Temp, out dTemp) == true)
                                 {
-                                    lblActTemp.Text = (Convert.ToInt32(e.Temp) * 9 / 5 + 32) + " °F";
+                                    lblActTemp.Text = Math.Round(Convert.ToDouble(e.Temp) * 9 / 5 + 32) + " °F";
                                 }
                                 else
                                 {
                                     lblActTemp.Text = e.Temp + " °C";
                                 }
-                                int iDew;
-                                if (int.TryParse(e.Dew, out iDew) == true)
+                                double dDew;
+                                if (double.TryParse(e.Dew, out dDew) == true)
                                 {
-                                    lblActDew.Text = (Convert.ToInt32(e.Dew) * 9 / 5 + 32) + " °F";
+                                    lblActDew.Text = Math.Round(Convert.ToDouble(e.Dew) * 9 / 5 + 32) + " °F";
                                 }
                                 else
                                 {
@@ -989,9 +987,9 @@ namespace belrovex.controls
             }
             catch (Exception)
             {
-                // On failure this returns the static wxlist unchanged. The caller then redraws the
-                // list from the previous successful call, or the empty list the field starts with.
-                return wxlist;
+                // The failure goes to the caller, which logs it and leaves the fields that
+                // ResetFields cleared empty.
+                throw;
             }
             return wxlist;
         }

@@ -49,9 +49,9 @@ namespace belrovex.functions
 
                 var anim = new DoubleAnimation();
                 anim.AutoReverse = false;
-                // Starting at 100 means the grid stays fully opaque for about 99% of the minute
-                // before it fades out.
-                anim.From = 100;
+                // WPF opacity runs from 0 to 1, so starting at 1 fades the grid out over the whole
+                // minute.
+                anim.From = 1;
                 anim.To = 0;
                 anim.Duration = TimeSpan.Parse("0:1:0");
                 // The animation keeps holding the final value after it ends, so a later direct set
@@ -105,9 +105,8 @@ namespace belrovex.functions
             Brush theBackground = objCanvas.Background;
             objCanvas.Effect = null;
             objCanvas.IsEnabled = true;
-            // Besides removing the blur, this also removes the canvas background, so it shows
-            // through until a background is set again.
-            objCanvas.Background = null;
+            // Only the blur is removed; the canvas keeps its background.
+            objCanvas.Background = theBackground;
         }
 
         // Returns local application folder path

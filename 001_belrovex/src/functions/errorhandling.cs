@@ -61,8 +61,8 @@ namespace belrovex.functions
                     Directory.CreateDirectory(GetFolder() + "\\log");
                 }
 
-                // Write to file
-                myWrite = new StreamWriter(GetFolder() + "\\log\\wxforce_" + DateTime.Now.Year + ConvertString(DateTime.Now.Month.ToString()) + ConvertString(DateTime.Now.Day.ToString()) + "_" + ConvertString(DateTime.Now.Hour.ToString()) + ConvertString(DateTime.Now.Minute.ToString()) + ConvertString(DateTime.Now.Second.ToString()) + ".txt");
+                // Write to file; a second report within the same second is appended to it
+                myWrite = new StreamWriter(GetFolder() + "\\log\\wxforce_" + DateTime.Now.Year + ConvertString(DateTime.Now.Month.ToString()) + ConvertString(DateTime.Now.Day.ToString()) + "_" + ConvertString(DateTime.Now.Hour.ToString()) + ConvertString(DateTime.Now.Minute.ToString()) + ConvertString(DateTime.Now.Second.ToString()) + ".txt", true);
                 myWrite.WriteLine("TELRETIA WEATHER FORCE 2020 - LOG ALERT");
                 myWrite.WriteLine("DATE OF LOG: " + DateTime.Now.ToLongDateString() + " - " + DateTime.Now.ToLongTimeString());
                 myWrite.WriteLine("-----------------------------------------------------------------------------------------");
@@ -92,7 +92,7 @@ namespace belrovex.functions
             try
             {
                 // Write to file
-                myWrite = new StreamWriter(GetFolder() + "\\log\\envforce_" + DateTime.Now.Year + ConvertString(DateTime.Now.Month.ToString()) + ConvertString(DateTime.Now.Day.ToString()) + "_" + ConvertString(DateTime.Now.Hour.ToString()) + ConvertString(DateTime.Now.Minute.ToString()) + ConvertString(DateTime.Now.Second.ToString()) + ".txt");
+                myWrite = new StreamWriter(GetFolder() + "\\log\\envforce_" + DateTime.Now.Year + ConvertString(DateTime.Now.Month.ToString()) + ConvertString(DateTime.Now.Day.ToString()) + "_" + ConvertString(DateTime.Now.Hour.ToString()) + ConvertString(DateTime.Now.Minute.ToString()) + ConvertString(DateTime.Now.Second.ToString()) + ".txt", true);
                 myWrite.WriteLine("TELRETIA WEATHER FORCE 2020 - SILENT LOG ALERT");
                 myWrite.WriteLine("DATE OF LOG: " + DateTime.Now.ToLongDateString() + " - " + DateTime.Now.ToLongTimeString());
                 myWrite.WriteLine("-----------------------------------------------------------------------------------------");

@@ -249,6 +249,9 @@ namespace belrovex.functions
             }
             catch (Exception)
             {
+                // The failure goes to SetWeatherPresetList, which logs it and leaves the local
+                // preset table as it is.
+                throw;
             }
             return wxlist;
         }
