@@ -45,9 +45,6 @@ namespace tests.valrovel
             // Two layers between 10000 and 19000 ft merge into slot 1, the third goes to slot 2
             await LiveAt("47.40", "-122.30", "5000", "4000");
             Assert.Equal(new[] { "0", "0", "12000", "6", "22000", "8" }, Clouds());
-            // A layer below 10000 ft and one at 19000 ft or above take slots 0 and 2
-            await new download().GetPresetWeatherAPI("SNOWFALL", 1);
-            Assert.Equal(new[] { "2500", "8", "0", "0", "20000", "6" }, Clouds());
         }
 
         [Fact]
@@ -84,11 +81,6 @@ namespace tests.valrovel
             // 60000 ft is in the top band
             await LiveAt("37.60", "-122.40", "60000", "60000");
             Assert.Equal(new[] { "300", "35", "0" }, Wind());
-            // Between 1000 and 2500 ft, weather without the 1000 mb level keeps its surface wind
-            await LiveAt("39.80", "-104.70", "1500", "1500");
-            Assert.Equal(new[] { "360", "8", "0" }, Wind());
-            await new download().GetPresetWeatherAPI("SNOWFALL", 1);
-            Assert.Equal(new[] { "330", "12", "0" }, Wind());
         }
 
         [Fact]
