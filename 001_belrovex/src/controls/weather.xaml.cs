@@ -269,7 +269,7 @@ namespace belrovex.controls
                             {
                                 // The result is rounded to the nearest degree: 21 °C gives 69.8,
                                 // shown as 70 °F; -7 °C gives 19.4, shown as 19 °F.
-                                lblActTemp.Text = Math.Round(Convert.ToDouble(e.temp) * 9 / 5 + 32) + " °F";
+                                lblActTemp.Text = Math.Round(dTemp * 9 / 5 + 32) + " °F";
                             }
                             else
                             {
@@ -278,7 +278,7 @@ namespace belrovex.controls
                             double dDew;
                             if (double.TryParse(e.dew, out dDew) == true)
                             {
-                                lblActDew.Text = Math.Round(Convert.ToDouble(e.dew) * 9 / 5 + 32) + " °F";
+                                lblActDew.Text = Math.Round(dDew * 9 / 5 + 32) + " °F";
                             }
                             else
                             {
@@ -409,7 +409,7 @@ namespace belrovex.controls
                         double dTemp;
                         if (double.TryParse(e.Temp, out dTemp) == true)
                         {
-                            lblActTemp.Text = Math.Round(Convert.ToDouble(e.Temp) * 9 / 5 + 32) + " °F";
+                            lblActTemp.Text = Math.Round(dTemp * 9 / 5 + 32) + " °F";
                         }
                         else
                         {
@@ -418,7 +418,7 @@ namespace belrovex.controls
                         double dDew;
                         if (double.TryParse(e.Dew, out dDew) == true)
                         {
-                            lblActDew.Text = Math.Round(Convert.ToDouble(e.Dew) * 9 / 5 + 32) + " °F";
+                            lblActDew.Text = Math.Round(dDew * 9 / 5 + 32) + " °F";
                         }
                         else
                         {
@@ -551,7 +551,7 @@ namespace belrovex.controls
                             double dTemp;
                             if (double.TryParse(e.Temp, out dTemp) == true)
                             {
-                                lblActTemp.Text = Math.Round(Convert.ToDouble(e.Temp) * 9 / 5 + 32) + " °F";
+                                lblActTemp.Text = Math.Round(dTemp * 9 / 5 + 32) + " °F";
                             }
                             else
                             {
@@ -560,7 +560,7 @@ namespace belrovex.controls
                             double dDew;
                             if (double.TryParse(e.Dew, out dDew) == true)
                             {
-                                lblActDew.Text = Math.Round(Convert.ToDouble(e.Dew) * 9 / 5 + 32) + " °F";
+                                lblActDew.Text = Math.Round(dDew * 9 / 5 + 32) + " °F";
                             }
                             else
                             {
@@ -696,7 +696,7 @@ namespace belrovex.controls
                             double dTemp;
                             if (double.TryParse(e.temp, out dTemp) == true)
                             {
-                                lblActTemp.Text = Math.Round(Convert.ToDouble(e.temp) * 9 / 5 + 32) + " °F";
+                                lblActTemp.Text = Math.Round(dTemp * 9 / 5 + 32) + " °F";
                             }
                             else
                             {
@@ -705,7 +705,7 @@ namespace belrovex.controls
                             double dDew;
                             if (double.TryParse(e.dew, out dDew) == true)
                             {
-                                lblActDew.Text = Math.Round(Convert.ToDouble(e.dew) * 9 / 5 + 32) + " °F";
+                                lblActDew.Text = Math.Round(dDew * 9 / 5 + 32) + " °F";
                             }
                             else
                             {
@@ -839,7 +839,7 @@ namespace belrovex.controls
                                 double dTemp;
                                 if (double.TryParse(e.Temp, out dTemp) == true)
                                 {
-                                    lblActTemp.Text = Math.Round(Convert.ToDouble(e.Temp) * 9 / 5 + 32) + " °F";
+                                    lblActTemp.Text = Math.Round(dTemp * 9 / 5 + 32) + " °F";
                                 }
                                 else
                                 {
@@ -848,7 +848,7 @@ namespace belrovex.controls
                                 double dDew;
                                 if (double.TryParse(e.Dew, out dDew) == true)
                                 {
-                                    lblActDew.Text = Math.Round(Convert.ToDouble(e.Dew) * 9 / 5 + 32) + " °F";
+                                    lblActDew.Text = Math.Round(dDew * 9 / 5 + 32) + " °F";
                                 }
                                 else
                                 {
