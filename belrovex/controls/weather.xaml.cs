@@ -41,10 +41,10 @@ namespace belrovex.controls
         /// say whether any data was shown.
         /// </summary>
         public async Task<bool> LoadLiveWeather()
-            {
+        {
             // Sets en-US on the current thread, and it stays set after this call returns. The
             // parsing and number formatting further down rely on a dot as the decimal separator.
-            CultureInfo culture= CultureInfo.CreateSpecificCulture("en-US"); // Gets the culture
+            CultureInfo culture = CultureInfo.CreateSpecificCulture("en-US"); // Gets the culture
             Thread.CurrentThread.CurrentCulture = culture; // Sets current culture
 
             // Each Get method catches and logs its own exceptions, so this catch only sees
@@ -57,21 +57,21 @@ namespace belrovex.controls
                 await GetLiveWeather();
             }
             catch (Exception Ex)
-                {
+            {
                 myErr = new errorhandling();
                 myErr.ErrorHandling("", "", Ex.ToString());
-                }
+            }
 
             return true;
-            }
+        }
 
         /// <summary>
         /// Same contract as LoadLiveWeather: it always returns true, and errors go only to
         /// errorhandling.
         /// </summary>
         public async Task<bool> LoadWeatherByIcao()
-            {
-            CultureInfo culture= CultureInfo.CreateSpecificCulture("en-US"); // Gets the culture
+        {
+            CultureInfo culture = CultureInfo.CreateSpecificCulture("en-US"); // Gets the culture
             Thread.CurrentThread.CurrentCulture = culture; // Sets current culture
 
             try
@@ -88,26 +88,26 @@ namespace belrovex.controls
             return true;
         }
 
-            /// <summary>
-            /// Unlike the other loaders, this one is synchronous and returns nothing, so callers
-            /// cannot await it or learn whether it succeeded.
-            /// </summary>
-            public void LoadFavoriteAirportWeather()
-            {
-            CultureInfo culture= CultureInfo.CreateSpecificCulture("en-US"); // Gets the culture
+        /// <summary>
+        /// Unlike the other loaders, this one is synchronous and returns nothing, so callers
+        /// cannot await it or learn whether it succeeded.
+        /// </summary>
+        public void LoadFavoriteAirportWeather()
+        {
+            CultureInfo culture = CultureInfo.CreateSpecificCulture("en-US"); // Gets the culture
             Thread.CurrentThread.CurrentCulture = culture; // Sets current culture
 
             try
             {
                 ResetFields();
                 GetFavoriteAirportWeather();
-                }
-                catch (Exception Ex)
-                {
+            }
+            catch (Exception Ex)
+            {
                 myErr = new errorhandling();
                 myErr.ErrorHandling("", "", Ex.ToString());
-                }
             }
+        }
 
         /// <summary>
         /// The list is passed straight to GetPresetWeather. Only its last entry stays on screen.
@@ -289,7 +289,7 @@ namespace belrovex.controls
                             {
                                 // Millibars to inches of mercury, rounded to two places: 1013 mb ×
                                 // 0.029529988 = 29.9146, shown as 29.91.
-                                double dP = Math.Round(Convert.ToDouble(e.press) * 0.029529988, 2);
+                                double dP = Math.Round(dPress * 0.029529988, 2);
                                 // dP.ToString() drops trailing zeros, so ConvertPressure pads the
                                 // value back out. The en-US culture set above keeps the separator
                                 // a dot.
@@ -308,61 +308,59 @@ namespace belrovex.controls
                         // those rows empty.
                         imgWxType.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(myWx.GetWeatherImage(e.wxtype, e.cldcov0, e.rate)));
                         imgWxType.Visibility = Visibility.Visible;
-                        myWx = new belrovex.functions.weather();
-                        Dictionary<string, string> myWxDic = new Dictionary<string, string>();
 
                         // Pressure levels in millibars feed the altitude rows: 925 to 2500 ft, 850
                         // to 5000, 700 to 10000, 500 to 18000, 400 to 24000, 300 to 30000, 250 to
                         // 34000, 200 to 39000 and 150 to 44000. The dictionary must hold "temp",
                         // "wnddir" and "wndspd". Otherwise the indexer throws KeyNotFoundException
                         // and the rows below stay empty.
-                        myWxDic = myWx.GetWindsTempsAloft(e.upr925);
+                        Dictionary<string, string> myWxDic = myWx.GetWindsTempsAloft(e.upr925);
                         // Temperatures aloft are always labelled °C; EnableCelcius affects only
                         // the surface values. Unlike the surface wind, direction aloft gets no
                         // degree sign.
-                        lblAct2500Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct2500WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct2500WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct2500Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct2500WndDir.Text = myWxDic["wnddir"];
+                        lblAct2500WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr850);
-                        lblAct5000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct5000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct5000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct5000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct5000WndDir.Text = myWxDic["wnddir"];
+                        lblAct5000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr700);
-                        lblAct10000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct10000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct10000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct10000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct10000WndDir.Text = myWxDic["wnddir"];
+                        lblAct10000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr500);
-                        lblAct18000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct18000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct18000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct18000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct18000WndDir.Text = myWxDic["wnddir"];
+                        lblAct18000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr400);
-                        lblAct24000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct24000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct24000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct24000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct24000WndDir.Text = myWxDic["wnddir"];
+                        lblAct24000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr300);
-                        lblAct30000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct30000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct30000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct30000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct30000WndDir.Text = myWxDic["wnddir"];
+                        lblAct30000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr250);
-                        lblAct34000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct34000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct34000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct34000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct34000WndDir.Text = myWxDic["wnddir"];
+                        lblAct34000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr200);
-                        lblAct39000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct39000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct39000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct39000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct39000WndDir.Text = myWxDic["wnddir"];
+                        lblAct39000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr150);
-                        lblAct44000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct44000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct44000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct44000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct44000WndDir.Text = myWxDic["wnddir"];
+                        lblAct44000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                     }
                 }
@@ -393,8 +391,7 @@ namespace belrovex.controls
                     txtMetar.Text = "METAR: " + e.Metar;
                     // Presets carry no forecast, so the TAF text is fixed.
                     txtTaf.Text = "TAF: DATA NOT AVAILABLE";
-                    string sNotes = "DYNAMIC PRESET WEATHER";
-                    lblDataNotes.Content = sNotes;
+                    lblDataNotes.Content = "DYNAMIC PRESET WEATHER";
                     lblActIcao.Content = e.Icao;
                     myWx = new belrovex.functions.weather();
                     lblActConditions.Text = myWx.GetWeatherConditions(e.Wxtype, e.Cldcov0, e.Rate);
@@ -427,7 +424,7 @@ namespace belrovex.controls
                         double dPress;
                         if (double.TryParse(e.Press, out dPress) == true)
                         {
-                            double dP = Math.Round(Convert.ToDouble(e.Press) * 0.029529988, 2);
+                            double dP = Math.Round(dPress * 0.029529988, 2);
                             lblActPress.Text = ConvertPressure(dP.ToString()) + " in";
                         }
                         else
@@ -440,53 +437,51 @@ namespace belrovex.controls
                     lblActWindGust.Text = e.WndGust + " kts";
                     imgWxType.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(myWx.GetWeatherImage(e.Wxtype, e.Cldcov0, e.Rate)));
                     imgWxType.Visibility = Visibility.Visible;
-                    myWx = new belrovex.functions.weather();
-                    Dictionary<string, string> myWxDic = new Dictionary<string, string>();
 
-                    myWxDic = myWx.GetWindsTempsAloft(e.Upr925);
-                    lblAct2500Temp.Text = myWxDic["temp"].ToString() + " °C";
-                    lblAct2500WndDir.Text = myWxDic["wnddir"].ToString();
-                    lblAct2500WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                    Dictionary<string, string> myWxDic = myWx.GetWindsTempsAloft(e.Upr925);
+                    lblAct2500Temp.Text = myWxDic["temp"] + " °C";
+                    lblAct2500WndDir.Text = myWxDic["wnddir"];
+                    lblAct2500WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                     myWxDic = myWx.GetWindsTempsAloft(e.Upr850);
-                    lblAct5000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                    lblAct5000WndDir.Text = myWxDic["wnddir"].ToString();
-                    lblAct5000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                    lblAct5000Temp.Text = myWxDic["temp"] + " °C";
+                    lblAct5000WndDir.Text = myWxDic["wnddir"];
+                    lblAct5000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                     myWxDic = myWx.GetWindsTempsAloft(e.Upr700);
-                    lblAct10000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                    lblAct10000WndDir.Text = myWxDic["wnddir"].ToString();
-                    lblAct10000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                    lblAct10000Temp.Text = myWxDic["temp"] + " °C";
+                    lblAct10000WndDir.Text = myWxDic["wnddir"];
+                    lblAct10000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                     myWxDic = myWx.GetWindsTempsAloft(e.Upr500);
-                    lblAct18000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                    lblAct18000WndDir.Text = myWxDic["wnddir"].ToString();
-                    lblAct18000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                    lblAct18000Temp.Text = myWxDic["temp"] + " °C";
+                    lblAct18000WndDir.Text = myWxDic["wnddir"];
+                    lblAct18000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                     myWxDic = myWx.GetWindsTempsAloft(e.Upr400);
-                    lblAct24000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                    lblAct24000WndDir.Text = myWxDic["wnddir"].ToString();
-                    lblAct24000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                    lblAct24000Temp.Text = myWxDic["temp"] + " °C";
+                    lblAct24000WndDir.Text = myWxDic["wnddir"];
+                    lblAct24000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                     myWxDic = myWx.GetWindsTempsAloft(e.Upr300);
-                    lblAct30000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                    lblAct30000WndDir.Text = myWxDic["wnddir"].ToString();
-                    lblAct30000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                    lblAct30000Temp.Text = myWxDic["temp"] + " °C";
+                    lblAct30000WndDir.Text = myWxDic["wnddir"];
+                    lblAct30000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                     myWxDic = myWx.GetWindsTempsAloft(e.Upr250);
-                    lblAct34000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                    lblAct34000WndDir.Text = myWxDic["wnddir"].ToString();
-                    lblAct34000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                    lblAct34000Temp.Text = myWxDic["temp"] + " °C";
+                    lblAct34000WndDir.Text = myWxDic["wnddir"];
+                    lblAct34000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                     myWxDic = myWx.GetWindsTempsAloft(e.Upr200);
-                    lblAct39000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                    lblAct39000WndDir.Text = myWxDic["wnddir"].ToString();
-                    lblAct39000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                    lblAct39000Temp.Text = myWxDic["temp"] + " °C";
+                    lblAct39000WndDir.Text = myWxDic["wnddir"];
+                    lblAct39000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                     myWxDic = myWx.GetWindsTempsAloft(e.Upr150);
-                    lblAct44000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                    lblAct44000WndDir.Text = myWxDic["wnddir"].ToString();
-                    lblAct44000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                    lblAct44000Temp.Text = myWxDic["temp"] + " °C";
+                    lblAct44000WndDir.Text = myWxDic["wnddir"];
+                    lblAct44000WndSpd.Text = myWxDic["wndspd"] + " kts";
                 }
             }
             catch (Exception Ex)
@@ -569,7 +564,7 @@ namespace belrovex.controls
                             double dPress;
                             if (double.TryParse(e.Press, out dPress) == true)
                             {
-                                double dP = Math.Round(Convert.ToDouble(e.Press) * 0.029529988, 2);
+                                double dP = Math.Round(dPress * 0.029529988, 2);
                                 lblActPress.Text = ConvertPressure(dP.ToString()) + " in";
                             }
                             else
@@ -582,53 +577,51 @@ namespace belrovex.controls
                         lblActWindGust.Text = e.WndGust + " kts";
                         imgWxType.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(myWx.GetWeatherImage(e.WxType, e.CldCov0, e.Rate)));
                         imgWxType.Visibility = Visibility.Visible;
-                        myWx = new belrovex.functions.weather();
-                        Dictionary<string, string> myWxDic = new Dictionary<string, string>();
 
-                        myWxDic = myWx.GetWindsTempsAloft(e.Upr925);
-                        lblAct2500Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct2500WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct2500WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        Dictionary<string, string> myWxDic = myWx.GetWindsTempsAloft(e.Upr925);
+                        lblAct2500Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct2500WndDir.Text = myWxDic["wnddir"];
+                        lblAct2500WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.Upr850);
-                        lblAct5000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct5000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct5000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct5000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct5000WndDir.Text = myWxDic["wnddir"];
+                        lblAct5000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.Upr700);
-                        lblAct10000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct10000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct10000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct10000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct10000WndDir.Text = myWxDic["wnddir"];
+                        lblAct10000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.Upr500);
-                        lblAct18000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct18000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct18000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct18000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct18000WndDir.Text = myWxDic["wnddir"];
+                        lblAct18000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.Upr400);
-                        lblAct24000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct24000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct24000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct24000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct24000WndDir.Text = myWxDic["wnddir"];
+                        lblAct24000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.Upr300);
-                        lblAct30000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct30000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct30000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct30000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct30000WndDir.Text = myWxDic["wnddir"];
+                        lblAct30000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.Upr250);
-                        lblAct34000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct34000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct34000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct34000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct34000WndDir.Text = myWxDic["wnddir"];
+                        lblAct34000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.Upr200);
-                        lblAct39000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct39000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct39000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct39000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct39000WndDir.Text = myWxDic["wnddir"];
+                        lblAct39000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.Upr150);
-                        lblAct44000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct44000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct44000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct44000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct44000WndDir.Text = myWxDic["wnddir"];
+                        lblAct44000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                     }
                 }
@@ -653,7 +646,7 @@ namespace belrovex.controls
 
             try
             {
-                string sNotes ="";
+                string sNotes = "";
                 wxlist = await GetWeatherByIcaoApi(globalsettings.Icao);
                 if (wxlist != null && wxlist.Count() > 0)
                 {
@@ -714,7 +707,7 @@ namespace belrovex.controls
                             double dPress;
                             if (double.TryParse(e.press, out dPress) == true)
                             {
-                                double dP = Math.Round(Convert.ToDouble(e.press) * 0.029529988, 2);
+                                double dP = Math.Round(dPress * 0.029529988, 2);
                                 lblActPress.Text = ConvertPressure(dP.ToString()) + " in";
                             }
                             else
@@ -727,53 +720,51 @@ namespace belrovex.controls
                         lblActWindGust.Text = e.wndgust + " kts";
                         imgWxType.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(myWx.GetWeatherImage(e.wxtype, e.cldcov0, e.rate)));
                         imgWxType.Visibility = Visibility.Visible;
-                        myWx = new belrovex.functions.weather();
-                        Dictionary<string, string> myWxDic = new Dictionary<string, string>();
 
-                        myWxDic = myWx.GetWindsTempsAloft(e.upr925);
-                        lblAct2500Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct2500WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct2500WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        Dictionary<string, string> myWxDic = myWx.GetWindsTempsAloft(e.upr925);
+                        lblAct2500Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct2500WndDir.Text = myWxDic["wnddir"];
+                        lblAct2500WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr850);
-                        lblAct5000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct5000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct5000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct5000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct5000WndDir.Text = myWxDic["wnddir"];
+                        lblAct5000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr700);
-                        lblAct10000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct10000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct10000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct10000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct10000WndDir.Text = myWxDic["wnddir"];
+                        lblAct10000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr500);
-                        lblAct18000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct18000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct18000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct18000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct18000WndDir.Text = myWxDic["wnddir"];
+                        lblAct18000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr400);
-                        lblAct24000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct24000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct24000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct24000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct24000WndDir.Text = myWxDic["wnddir"];
+                        lblAct24000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr300);
-                        lblAct30000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct30000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct30000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct30000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct30000WndDir.Text = myWxDic["wnddir"];
+                        lblAct30000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr250);
-                        lblAct34000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct34000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct34000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct34000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct34000WndDir.Text = myWxDic["wnddir"];
+                        lblAct34000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr200);
-                        lblAct39000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct39000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct39000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct39000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct39000WndDir.Text = myWxDic["wnddir"];
+                        lblAct39000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         myWxDic = myWx.GetWindsTempsAloft(e.upr150);
-                        lblAct44000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                        lblAct44000WndDir.Text = myWxDic["wnddir"].ToString();
-                        lblAct44000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                        lblAct44000Temp.Text = myWxDic["temp"] + " °C";
+                        lblAct44000WndDir.Text = myWxDic["wnddir"];
+                        lblAct44000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                     }
                 }
@@ -858,7 +849,7 @@ namespace belrovex.controls
                                 if (double.TryParse(e.Pressure, out dPress) == true)
                                 {
                                     // Same millibar-to-inch conversion as in GetWeatherByIcao.
-                                    double dP = Math.Round(Convert.ToDouble(e.Pressure) * 0.029529988, 2);
+                                    double dP = Math.Round(dPress * 0.029529988, 2);
                                     lblActPress.Text = ConvertPressure(dP.ToString()) + " in";
                                 }
                                 else
@@ -871,55 +862,51 @@ namespace belrovex.controls
                             lblActWindGust.Text = e.WindGusts + " kts";
                             imgWxType.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(myWx.GetWeatherImage(e.WxType, e.CloudCoverage0, e.Rate)));
                             imgWxType.Visibility = Visibility.Visible;
-                            // A fresh helper for the winds aloft. The conditions and image calls
-                            // above used the previous instance.
-                            myWx = new belrovex.functions.weather();
-                            Dictionary<string, string> myWxDic = new Dictionary<string, string>();
 
-                            myWxDic = myWx.GetWindsTempsAloft(e.Upr925);
-                            lblAct2500Temp.Text = myWxDic["temp"].ToString() + " °C";
-                            lblAct2500WndDir.Text = myWxDic["wnddir"].ToString();
-                            lblAct2500WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                            Dictionary<string, string> myWxDic = myWx.GetWindsTempsAloft(e.Upr925);
+                            lblAct2500Temp.Text = myWxDic["temp"] + " °C";
+                            lblAct2500WndDir.Text = myWxDic["wnddir"];
+                            lblAct2500WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                             myWxDic = myWx.GetWindsTempsAloft(e.Upr850);
-                            lblAct5000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                            lblAct5000WndDir.Text = myWxDic["wnddir"].ToString();
-                            lblAct5000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                            lblAct5000Temp.Text = myWxDic["temp"] + " °C";
+                            lblAct5000WndDir.Text = myWxDic["wnddir"];
+                            lblAct5000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                             myWxDic = myWx.GetWindsTempsAloft(e.Upr700);
-                            lblAct10000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                            lblAct10000WndDir.Text = myWxDic["wnddir"].ToString();
-                            lblAct10000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                            lblAct10000Temp.Text = myWxDic["temp"] + " °C";
+                            lblAct10000WndDir.Text = myWxDic["wnddir"];
+                            lblAct10000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                             myWxDic = myWx.GetWindsTempsAloft(e.Upr500);
-                            lblAct18000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                            lblAct18000WndDir.Text = myWxDic["wnddir"].ToString();
-                            lblAct18000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                            lblAct18000Temp.Text = myWxDic["temp"] + " °C";
+                            lblAct18000WndDir.Text = myWxDic["wnddir"];
+                            lblAct18000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                             myWxDic = myWx.GetWindsTempsAloft(e.Upr400);
-                            lblAct24000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                            lblAct24000WndDir.Text = myWxDic["wnddir"].ToString();
-                            lblAct24000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                            lblAct24000Temp.Text = myWxDic["temp"] + " °C";
+                            lblAct24000WndDir.Text = myWxDic["wnddir"];
+                            lblAct24000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                             myWxDic = myWx.GetWindsTempsAloft(e.Upr300);
-                            lblAct30000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                            lblAct30000WndDir.Text = myWxDic["wnddir"].ToString();
-                            lblAct30000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                            lblAct30000Temp.Text = myWxDic["temp"] + " °C";
+                            lblAct30000WndDir.Text = myWxDic["wnddir"];
+                            lblAct30000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                             myWxDic = myWx.GetWindsTempsAloft(e.Upr250);
-                            lblAct34000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                            lblAct34000WndDir.Text = myWxDic["wnddir"].ToString();
-                            lblAct34000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                            lblAct34000Temp.Text = myWxDic["temp"] + " °C";
+                            lblAct34000WndDir.Text = myWxDic["wnddir"];
+                            lblAct34000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                             myWxDic = myWx.GetWindsTempsAloft(e.Upr200);
-                            lblAct39000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                            lblAct39000WndDir.Text = myWxDic["wnddir"].ToString();
-                            lblAct39000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                            lblAct39000Temp.Text = myWxDic["temp"] + " °C";
+                            lblAct39000WndDir.Text = myWxDic["wnddir"];
+                            lblAct39000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                             myWxDic = myWx.GetWindsTempsAloft(e.Upr150);
-                            lblAct44000Temp.Text = myWxDic["temp"].ToString() + " °C";
-                            lblAct44000WndDir.Text = myWxDic["wnddir"].ToString();
-                            lblAct44000WndSpd.Text = myWxDic["wndspd"].ToString() + " kts";
+                            lblAct44000Temp.Text = myWxDic["temp"] + " °C";
+                            lblAct44000WndDir.Text = myWxDic["wnddir"];
+                            lblAct44000WndSpd.Text = myWxDic["wndspd"] + " kts";
 
                         }
                     }
