@@ -444,7 +444,7 @@ namespace belrovex
                     {
                         // The preset list is fetched before server validation; its result is not
                         // used here.
-                        bool bValidPresets = await mySet.SetWeatherPresetList();
+                        _ = await mySet.SetWeatherPresetList();
 
                         bool bValidProfile = await mySec.ValidateServerProfile();
                         // Only a server-confirmed profile starts normal operation: initial-startup
@@ -810,7 +810,7 @@ namespace belrovex
             InitFavAirports();
             InitWeatherByIcao();
 
-            bool bValidPresets = await mySet.SetWeatherPresetList();
+            _ = await mySet.SetWeatherPresetList();
 
             // The alert layer is cleared a second time after the awaited preset load.
             ResetAlerts();
@@ -1317,7 +1317,7 @@ namespace belrovex
                 ctlUpdate.Margin = new Thickness(0, 0, 0, 0);
                 ctlUpdate.GoCancel += CtlUpdate_GoCancel;
                 ctlUpdate.GoDownload += CtlUpdate_GoDownload;
-                ctlUpdate.UpdateAvailable = await myUpdate.GetAppUpdate(); ;
+                ctlUpdate.UpdateAvailable = await myUpdate.GetAppUpdate();
                 ctlUpdate.LoadData();
                 alert.Children.Add(ctlUpdate);
             }
@@ -1690,7 +1690,7 @@ namespace belrovex
             if (globalsettings.EnableAutoUpdates)
             {
                 myUpdate = new belrovex.functions.updates();
-                bool bUpdate = await myUpdate.GetAppUpdate(); ;
+                bool bUpdate = await myUpdate.GetAppUpdate();
 
                 if (bUpdate)
                 {
@@ -1714,9 +1714,6 @@ namespace belrovex
                 {
                     myDown = new belrovex.functions.download();
                     _ = await myDown.GetLiveWeather();
-                }
-                else
-                {
                 }
             }
             catch (Exception err)

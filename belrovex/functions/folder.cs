@@ -16,7 +16,7 @@ namespace belrovex.functions
         public string GetFolder()
         {
             myFile = new FileInfo(Application.ExecutablePath);
-            strDir = myFile.DirectoryName.ToString();
+            strDir = myFile.DirectoryName;
             return strDir;
         }        
     }

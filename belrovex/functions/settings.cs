@@ -38,7 +38,7 @@ namespace belrovex.functions
             {
                 // The database is opened and disposed per call, so nothing stays locked between
                 // reads and writes.
-                using (var db = new LiteDatabase(@"" + GetFolder() + "\\norviro.db"))
+                using (var db = new LiteDatabase(GetFolder() + "\\norviro.db"))
                 {
                     var colSet = db.GetCollection<_settings>("settings", BsonAutoId.Int32);
                     // Only the record with Id 1 is used; if it is absent, set is null and the
@@ -81,7 +81,7 @@ namespace belrovex.functions
             Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
             try
             {
-                using (var db = new LiteDatabase(@"" + GetFolder() + "\\norviro.db"))
+                using (var db = new LiteDatabase(GetFolder() + "\\norviro.db"))
                 {
                     var colSet = db.GetCollection<_settings>("settings", BsonAutoId.Int32);
                     // SetSettings updates the existing Id 1 record and never inserts one, so on a
@@ -123,13 +123,13 @@ namespace belrovex.functions
             Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
             try
             {
-                using (var db = new LiteDatabase(@"" + GetFolder() + "\\norviro.db"))
+                using (var db = new LiteDatabase(GetFolder() + "\\norviro.db"))
                 {
                     var colSet = db.GetCollection<_settings>("settings", BsonAutoId.Int32);
                     // Like SetSettings, this relies on record Id 1 already existing.
                     var set = colSet.Find(x => x.Id == 1).FirstOrDefault();
                     // After this runs, the next GetSettings reports InitialStartup as false.
-                    set.InitialStartup = Convert.ToBoolean(false);
+                    set.InitialStartup = false;
                     colSet.Update(set);
                 }
             }
@@ -146,7 +146,7 @@ namespace belrovex.functions
             Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
             try
             {
-                using (var db = new LiteDatabase(@"" + GetFolder() + "\\norviro.db"))
+                using (var db = new LiteDatabase(GetFolder() + "\\norviro.db"))
                 {
                     var colSet = db.GetCollection<_settings>("settings", BsonAutoId.Int32);
                     var set = colSet.Find(x => x.Id == 1).FirstOrDefault();
@@ -154,13 +154,13 @@ namespace belrovex.functions
                     // exactly one of the two flags is true after this update.
                     if (globalsettings.EnableLiveWeather)
                     {
-                        set.EnableLiveweather = Convert.ToBoolean(true); // on
-                        set.EnableWeatherPreset = Convert.ToBoolean(false); // off
+                        set.EnableLiveweather = true;
+                        set.EnableWeatherPreset = false;
                     }
                     else
                     {
-                        set.EnableLiveweather = Convert.ToBoolean(false); // off
-                        set.EnableWeatherPreset = Convert.ToBoolean(true); // on
+                        set.EnableLiveweather = false;
+                        set.EnableWeatherPreset = true;
                     }
                     colSet.Update(set);
                 }
@@ -183,7 +183,7 @@ namespace belrovex.functions
                 iDBCount = 0;
 
                 // Local DB setup
-                using (var myDB = new LiteDatabase(@"" + GetFolder() + "\\norviro.db"))
+                using (var myDB = new LiteDatabase(GetFolder() + "\\norviro.db"))
                 {
                     var presets = myDB.GetCollection<_presets>("presets", BsonAutoId.Int32);
                     var results = presets.FindAll();
@@ -197,7 +197,7 @@ namespace belrovex.functions
                 // Only updates Weatherpreset list if local number does not match API number.
                 if (wxlist.Count() != iDBCount)
                 {
-                    using (var myDB = new LiteDatabase(@"" + GetFolder() + "\\norviro.db"))
+                    using (var myDB = new LiteDatabase(GetFolder() + "\\norviro.db"))
                     {
                         var presets = myDB.GetCollection<_presets>("presets", BsonAutoId.Int32);
                         // The table is rebuilt from scratch, so preset Ids are reassigned on every
@@ -208,8 +208,7 @@ namespace belrovex.functions
                             // active is converted with Convert.ToInt32 under en-US culture; a
                             // value it cannot parse throws and stops the rebuild part way, after
                             // DeleteAll.
-                            _presets item = new _presets { PresetCode = row.presetcode, PresetName = row.presetname, PresetDesc = row.presetdesc, FlightCond = row.flightcond, Active = Convert.ToInt32(row.active) };
-                            presets.Insert(item);
+                            presets.Insert(new _presets { PresetCode = row.presetcode, PresetName = row.presetname, PresetDesc = row.presetdesc, FlightCond = row.flightcond, Active = Convert.ToInt32(row.active) });
                         }
                     }
                 }

@@ -89,7 +89,7 @@ namespace belrovex.functions
             {
                 // The current build is sent with the request alongside the fixed product id in the
                 // query.
-                string sWebUrl = globalsettings.ApiUrl + "/rexwebapi/api/productupdate?prodid=27&buildnum=" + globalsettings.BuildNumber;
+                string sWebUrl = globalsettings.ApiUrl + "/rexwebapi/api/productupdate?prodid=" + globalsettings.Product64 + "&buildnum=" + globalsettings.BuildNumber;
                 string results = await client.GetStringAsync(sWebUrl);
                 if (results != null)
                 {

@@ -279,7 +279,7 @@ namespace belrovex.functions
                     _ => strArray[0].Substring(3, 2),
                 };
 
-                string sTemp = strArray[1].ToString();
+                string sTemp = strArray[1];
 
                 dicList.Add("temp", sTemp);
                 // Dew point is set to the temperature because the input has no separate dew value.

@@ -16,7 +16,7 @@ namespace valrovel.functions
         public string GetFolder()
         {
             myFile = new FileInfo(Application.ExecutablePath);
-            strDir = myFile.DirectoryName.ToString();
+            strDir = myFile.DirectoryName;
             return strDir;
         }
     }
