@@ -570,7 +570,7 @@ namespace valrovel.functions
                     }
                     else if (intAlt >= 53000 && m.Upr100 != "")
                     {
-                        ConvertWindsTempsAloft(m.Upr100.ToString());
+                        ConvertWindsTempsAloft(m.Upr100);
                     }
                     else
                     {
@@ -663,7 +663,7 @@ namespace valrovel.functions
                     }
                     else if (intAlt >= 53000 && m.Upr100 != "")
                     {
-                        ConvertWindsTempsAloft(m.Upr100.ToString());
+                        ConvertWindsTempsAloft(m.Upr100);
                     }
                     else
                     {
@@ -734,7 +734,7 @@ namespace valrovel.functions
                     sSpd = strSA[0].Substring(3, 2);
                 }
 
-                string sTemp = strSA[1].ToString();
+                string sTemp = strSA[1];
 
                 globalsettings.WindDir = sDir;
                 globalsettings.WindSpd = sSpd;
@@ -770,7 +770,7 @@ namespace valrovel.functions
                     sSpd1 = strSA1[0].Substring(3, 2);
                 }
 
-                string sTemp1 = strSA1[1].ToString();
+                string sTemp1 = strSA1[1];
 
                 string sDir2 = strSA2[0].Substring(0, 3);
                 string sSpd2;
@@ -784,57 +784,47 @@ namespace valrovel.functions
                     sSpd2 = strSA2[0].Substring(3, 2);
                 }
 
-                string sTemp2 = strSA2[1].ToString();
+                string sTemp2 = strSA2[1];
 
                 float fSeg;
-                float fDX;
-                float fDY;
+                float fVal2;
+                float fVal1;
 
-                float fDXHigh = Convert.ToSingle(strAlt1);
-                float fDXLow = Convert.ToSingle(strAlt2);
-                float fDXDX = Convert.ToSingle(strAlt);
+                float fAlt1 = Convert.ToSingle(strAlt1);
+                float fAlt2 = Convert.ToSingle(strAlt2);
+                float fAlt = Convert.ToSingle(strAlt);
 
-                // fDY holds the value at the lower band edge (strAlt1) and fDX the value at the
-                // upper edge (strAlt2), despite the High/Low names above.
-                fDY = Convert.ToSingle(sDir1);
-                fDX = Convert.ToSingle(sDir2);
+                fVal1 = Convert.ToSingle(sDir1);
+                fVal2 = Convert.ToSingle(sDir2);
 
-                // Linear interpolation between the two bands: the result equals fDY at strAlt1 and
-                // fDX at strAlt2. Example: directions 270 at "5000" and 290 at "10000", altitude
-                // 7500 gives fSeg 250 and 270 + 2500/250 = 280.
-                fSeg = (fDXLow - fDXHigh) / (fDX - fDY);
-                float fTemp = -1 * ((1 / fSeg * (fDXHigh - fDXDX)) - fDY);
+                // Linear interpolation between the two bands: the result equals fVal1 at strAlt1
+                // and fVal2 at strAlt2. Example: directions 270 at "5000" and 290 at "10000",
+                // altitude 7500 gives fSeg 250 and 270 + 2500/250 = 280.
+                fSeg = (fAlt2 - fAlt1) / (fVal2 - fVal1);
+                float fResult = -1 * ((1 / fSeg * (fAlt1 - fAlt)) - fVal1);
 
                 // Direction is interpolated as a plain number, so two bands either side of north
                 // (for example 350 and 010) interpolate through the south rather than across 360.
-                globalsettings.WindDir = (Convert.ToInt32(fTemp)).ToString();
+                globalsettings.WindDir = (Convert.ToInt32(fResult)).ToString();
 
-                fDXHigh = Convert.ToSingle(strAlt1);
-                fDXLow = Convert.ToSingle(strAlt2);
-                fDXDX = Convert.ToSingle(strAlt);
-
-                fDY = Convert.ToSingle(sSpd1);
-                fDX = Convert.ToSingle(sSpd2);
+                fVal1 = Convert.ToSingle(sSpd1);
+                fVal2 = Convert.ToSingle(sSpd2);
 
                 // The same interpolation is reused for speed. When both speeds are equal the
                 // divisor is zero, fSeg becomes infinity, 1 / fSeg is zero, and the result falls
                 // back to the lower-band speed.
-                fSeg = (fDXLow - fDXHigh) / (fDX - fDY);
-                fTemp = -1 * ((1 / fSeg * (fDXHigh - fDXDX)) - fDY);
+                fSeg = (fAlt2 - fAlt1) / (fVal2 - fVal1);
+                fResult = -1 * ((1 / fSeg * (fAlt1 - fAlt)) - fVal1);
 
-                globalsettings.WindSpd = (Convert.ToInt32(fTemp)).ToString();
+                globalsettings.WindSpd = (Convert.ToInt32(fResult)).ToString();
 
-                fDXHigh = Convert.ToSingle(strAlt1);
-                fDXLow = Convert.ToSingle(strAlt2);
-                fDXDX = Convert.ToSingle(strAlt);
-
-                fDY = Convert.ToSingle(sTemp1);
-                fDX = Convert.ToSingle(sTemp2);
+                fVal1 = Convert.ToSingle(sTemp1);
+                fVal2 = Convert.ToSingle(sTemp2);
 
                 // The temperature is interpolated the same way, but the result is not written to
                 // any setting.
-                fSeg = (fDXLow - fDXHigh) / (fDX - fDY);
-                fTemp = -1 * ((1 / fSeg * (fDXHigh - fDXDX)) - fDY);
+                fSeg = (fAlt2 - fAlt1) / (fVal2 - fVal1);
+                fResult = -1 * ((1 / fSeg * (fAlt1 - fAlt)) - fVal1);
             }
             catch
             { }
@@ -1008,8 +998,7 @@ namespace valrovel.functions
                 {
                     // Both layers fall below 10000 ft, so they are merged into slot 0 at the lower
                     // base with the larger coverage. Example: coverages 3 and 6 give "6".
-                    int[] intDataItem3 = new[] { iCldCov0, iCldCov1 };
-                    sCldCov0 = intDataItem3.Max().ToString();
+                    sCldCov0 = new[] { iCldCov0, iCldCov1 }.Max().ToString();
                     globalsettings.CldCov0 = sCldCov0;
                     globalsettings.Cld0 = sCld0;
                     globalsettings.CldCov1 = "0";
@@ -1037,8 +1026,7 @@ namespace valrovel.functions
                 }
                 else if (iCld0 >= 10000 && iCld0 < 19000 && (iCld1 >= 10000 && iCld1 < 19000))
                 {
-                    int[] intDataItem4 = new[] { iCldCov0, iCldCov1 };
-                    sCldCov0 = intDataItem4.Max().ToString();
+                    sCldCov0 = new[] { iCldCov0, iCldCov1 }.Max().ToString();
                     globalsettings.CldCov0 = "0";
                     globalsettings.Cld0 = "0";
                     globalsettings.CldCov1 = sCldCov0;
@@ -1057,8 +1045,7 @@ namespace valrovel.functions
                 }
                 else if (iCld0 >= 19000 && iCld1 >= 19000)
                 {
-                    int[] intDataItem5 = new[] { iCldCov0, iCldCov1 };
-                    sCldCov0 = intDataItem5.Max().ToString();
+                    sCldCov0 = new[] { iCldCov0, iCldCov1 }.Max().ToString();
                     globalsettings.CldCov0 = "0";
                     globalsettings.Cld0 = "0";
                     globalsettings.CldCov1 = "0";
@@ -1073,8 +1060,7 @@ namespace valrovel.functions
                 //**************************ANY 3 LAYER CONDITIONS**************************
                 if (iCld0 < 10000 && iCld1 < 10000 && iCld2 < 10000)
                 {
-                    int[] intDataItem6 = new[] { iCldCov0, iCldCov1, iCldCov2 };
-                    sCldCov0 = intDataItem6.Max().ToString();
+                    sCldCov0 = new[] { iCldCov0, iCldCov1, iCldCov2 }.Max().ToString();
                     globalsettings.CldCov0 = sCldCov0;
                     globalsettings.Cld0 = sCld0;
                     globalsettings.CldCov1 = "0";
@@ -1084,8 +1070,7 @@ namespace valrovel.functions
                 }
                 else if (iCld0 < 10000 && iCld1 < 10000 && (iCld2 >= 10000 && iCld2 < 19000))
                 {
-                    int[] intDataItem7 = new[] { iCldCov0, iCldCov1 };
-                    sCldCov0 = intDataItem7.Max().ToString();
+                    sCldCov0 = new[] { iCldCov0, iCldCov1 }.Max().ToString();
                     globalsettings.CldCov0 = sCldCov0;
                     globalsettings.Cld0 = sCld0;
                     globalsettings.CldCov1 = "0";
@@ -1095,8 +1080,7 @@ namespace valrovel.functions
                 }
                 else if (iCld0 < 10000 && iCld1 < 10000 && iCld2 >= 19000)
                 {
-                    int[] intDataItem8 = new[] { iCldCov0, iCldCov1 };
-                    sCldCov0 = intDataItem8.Max().ToString();
+                    sCldCov0 = new[] { iCldCov0, iCldCov1 }.Max().ToString();
                     globalsettings.CldCov0 = sCldCov0;
                     globalsettings.Cld0 = sCld0;
                     globalsettings.CldCov1 = "0";
@@ -1106,8 +1090,7 @@ namespace valrovel.functions
                 }
                 else if (iCld0 < 10000 && (iCld1 >= 10000 && iCld1 < 19000) && (iCld2 >= 10000 && iCld2 < 19000))
                 {
-                    int[] intDataItem9 = new[] { iCldCov1, iCldCov2 };
-                    sCldCov1 = intDataItem9.Max().ToString();
+                    sCldCov1 = new[] { iCldCov1, iCldCov2 }.Max().ToString();
                     globalsettings.CldCov0 = sCldCov0;
                     globalsettings.Cld0 = sCld0;
                     globalsettings.CldCov1 = sCldCov1;
@@ -1130,8 +1113,7 @@ namespace valrovel.functions
                 {
                     // Both upper layers fall in the top band. The slot-2 layer uses the base of
                     // layer 1 and the larger of the two coverages.
-                    int[] intDataItem10 = new[] { iCldCov1, iCldCov2 };
-                    sCldCov1 = intDataItem10.Max().ToString();
+                    sCldCov1 = new[] { iCldCov1, iCldCov2 }.Max().ToString();
                     globalsettings.CldCov0 = sCldCov0;
                     globalsettings.Cld0 = sCld0;
                     globalsettings.CldCov1 = "0";
@@ -1141,8 +1123,7 @@ namespace valrovel.functions
                 }
                 else if (iCld0 >= 10000 && iCld0 < 19000 && iCld1 >= 10000 && iCld1 < 19000 && iCld2 >= 10000 && iCld2 < 19000)
                 {
-                    int[] intDataItem11 = new[] { iCldCov0, iCldCov1, iCldCov2 };
-                    sCldCov0 = intDataItem11.Max().ToString();
+                    sCldCov0 = new[] { iCldCov0, iCldCov1, iCldCov2 }.Max().ToString();
                     globalsettings.CldCov0 = "0";
                     globalsettings.Cld0 = "0";
                     globalsettings.CldCov1 = sCldCov0;
@@ -1152,8 +1133,7 @@ namespace valrovel.functions
                 }
                 else if (iCld0 >= 10000 && iCld0 < 19000 && iCld1 >= 10000 && iCld1 < 19000 && iCld2 >= 19000)
                 {
-                    int[] intDataItem12 = new[] { iCldCov0, iCldCov1 };
-                    sCldCov0 = intDataItem12.Max().ToString();
+                    sCldCov0 = new[] { iCldCov0, iCldCov1 }.Max().ToString();
                     globalsettings.CldCov0 = "0";
                     globalsettings.Cld0 = "0";
                     globalsettings.CldCov1 = sCldCov0;
@@ -1163,8 +1143,7 @@ namespace valrovel.functions
                 }
                 else if (iCld0 >= 10000 && iCld0 < 19000 && iCld1 >= 19000 && iCld2 >= 19000)
                 {
-                    int[] intDataItem13 = new[] { iCldCov1, iCldCov2 };
-                    sCldCov1 = intDataItem13.Max().ToString();
+                    sCldCov1 = new[] { iCldCov1, iCldCov2 }.Max().ToString();
                     globalsettings.CldCov0 = "0";
                     globalsettings.Cld0 = "0";
                     globalsettings.CldCov1 = sCldCov0;
@@ -1176,8 +1155,7 @@ namespace valrovel.functions
                 {
                     // All three layers are at 19000 ft or above, so they collapse into slot 2 at
                     // the lowest base with the highest coverage.
-                    int[] intDataItem14 = new[] { iCldCov0, iCldCov1, iCldCov2 };
-                    sCldCov0 = intDataItem14.Max().ToString();
+                    sCldCov0 = new[] { iCldCov0, iCldCov1, iCldCov2 }.Max().ToString();
                     globalsettings.CldCov0 = "0";
                     globalsettings.Cld0 = "0";
                     globalsettings.CldCov1 = "0";
