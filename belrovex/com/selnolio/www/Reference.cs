@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Xml.Serialization;
 using System.Web.Services;
 using System.Web.Services.Protocols;
-using System.ComponentModel;
 
 namespace belrovex.com.selnolio.www
 {
